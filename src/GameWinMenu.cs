@@ -138,9 +138,9 @@ public class GameWinMenu : MonoBehaviour {
 				sequence.Append(Holoville.HOTween.HOTween.To(stars[1].gameObject.transform, m_time, new Holoville.HOTween.TweenParms().Prop("localScale", Vector3.one).OnPlay(Play2).OnComplete(ShowButton)));
                 break;
             case 0 :
-				// Grade 0 does not use the sequence and never calls ShowButton, so the buttons
-				// stay off-screen at tweenVector.y.
-				Holoville.HOTween.HOTween.To(menubg.transform, m_time * 0.8f, new Holoville.HOTween.TweenParms().Prop("localScale", Vector3.one).OnComplete(PlayEffect));
+				// Grade 0 does not use the sequence and has no star, so the buttons slide in once
+				// the background has grown.
+				Holoville.HOTween.HOTween.To(menubg.transform, m_time * 0.8f, new Holoville.HOTween.TweenParms().Prop("localScale", Vector3.one).OnComplete(() => { PlayEffect(); ShowButton(); }));
                 break;
         }
         sequence.Play();
@@ -168,12 +168,12 @@ public class GameWinMenu : MonoBehaviour {
         // load.
         nextButton.enabled = false;
 
-        // If currentLevel passes totalLevel, LoadChooseLevel is called, but the loading widget and
-        // delayed load below still run.
+        // Past the last level it goes back to ChooseLevel only.
         GameData.currentLevel++;
 
         if (GameData.currentLevel > GameData.totalLevel) {
             GameData.LoadChooseLevel();
+            return;
         }
         GameData.InstantiateLoading(new Vector3(-12.13993f, -27.93769f, -4));
         StartCoroutine(GameData.WaitAndLoadLevel(3f));

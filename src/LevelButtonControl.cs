@@ -16,9 +16,9 @@ public class LevelButtonControl : MonoBehaviour {
     public int currenLandMarkIndex;
     // Use this for initialization
     void Start() {
-        // The level number is the text after a 7-character prefix, so "Button12" gives 12. Any
+        // The level number is the text after the "Button" prefix, so "Button12" gives 12. Any
         // other name format makes Convert throw.
-        level = System.Convert.ToInt32(button.name.Substring("Button1".Length));
+        level = System.Convert.ToInt32(button.name.Substring("Button".Length));
         if (GameData.isDebugVersioin) {
             grade = PlayerPrefs.GetInt("DebugLevel" + level.ToString(), -1);
         }
