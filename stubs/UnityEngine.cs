@@ -314,16 +314,14 @@ public class WaitForSeconds : YieldInstruction {
 /// <summary>A background scene load: its progress rises a quarter a frame, then the scene loads.</summary>
 public class AsyncOperation : YieldInstruction {
     public float progress;
-    public bool isDone;
     internal string scene;
 
-    internal override bool keepWaiting { get { return !isDone; } }
+    internal override bool keepWaiting { get { return progress < 1f; } }
 
     internal void Advance() {
         progress = Math.Min(1f, progress + 0.25f);
         if (progress == 1f) {
             Engine.loads.Remove(this);
-            isDone = true;
             Engine.Load(scene);
         }
     }
