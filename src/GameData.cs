@@ -16,11 +16,11 @@ public static class GameData {
     /// 0 a human was hit, 1 a dog, 2 anything else, 3 the time is up.
     /// </summary>
     public static string[] gameOverMsg = { "You hit a pedestrian!", "You hit a dog!", "You crashed!", "Time is up!" };
-    public static bool isDebugVersioin;
+    public static bool isDebugVersion;
     public static int currentLevel = 1;
     public static int totalLevel = 3;
     public static float winGold = 30;
-    public static float winGilver = 20;
+    public static float winSilver = 20;
     public static float winCopper = 10;
 
     public static void Reset() {

@@ -48,7 +48,7 @@ public class GameWinMenu : MonoBehaviour {
     }
 
     private void SaveGrade() {
-        if (GameData.isDebugVersioin) {
+        if (GameData.isDebugVersion) {
             // Only a higher grade is written; an unplayed level reads as -1, so even grade 0 gets
             // stored on the first clear.
             if (grade > PlayerPrefs.GetInt("DebugLevel" + GameData.currentLevel, -1)) {
@@ -91,13 +91,13 @@ public class GameWinMenu : MonoBehaviour {
         tempPosition.x = 0;
         menubg.transform.localScale = tempPosition;
         menuChange.volume = GameData.soundValue;
-        // The thresholds are checked from highest to lowest, so winGold should be ≥ winGilver ≥
+        // The thresholds are checked from highest to lowest, so winGold should be ≥ winSilver ≥
         // winCopper. For example, with gold 30, silver 20 and copper 10, a time of 25 gives grade
         // 2.
         if (GameData.gameTime >= GameData.winGold) {
             grade = 3;
         }
-        else if (GameData.gameTime >= GameData.winGilver) {
+        else if (GameData.gameTime >= GameData.winSilver) {
             grade = 2;
         }
         else if (GameData.gameTime >= GameData.winCopper) {

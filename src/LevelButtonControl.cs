@@ -19,7 +19,7 @@ public class LevelButtonControl : MonoBehaviour {
         // The level number is the text after the "Button" prefix, so "Button12" gives 12. Any
         // other name format makes Convert throw.
         level = System.Convert.ToInt32(button.name.Substring("Button".Length));
-        if (GameData.isDebugVersioin) {
+        if (GameData.isDebugVersion) {
             grade = PlayerPrefs.GetInt("DebugLevel" + level.ToString(), -1);
         }
         else {
@@ -71,7 +71,7 @@ public class LevelButtonControl : MonoBehaviour {
                 break;
         }
         // Debug builds unlock every level and show its stars, whatever the grade.
-        if (GameData.isDebugVersioin) {
+        if (GameData.isDebugVersion) {
             button.enabled = true;
             FreshLandMark(2);
             star1.renderer.enabled = true;
@@ -85,7 +85,7 @@ public class LevelButtonControl : MonoBehaviour {
     }
 
     void OnDown () {
-        if (grade > -1 || GameData.isDebugVersioin) {
+        if (grade > -1 || GameData.isDebugVersion) {
             FreshLandMark(3);
         }
         else {

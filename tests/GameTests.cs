@@ -15,7 +15,7 @@ public class GameTests {
         Engine.Reset();
         Scenes.Register();
         GameData.Reset();
-        GameData.isDebugVersioin = false;
+        GameData.isDebugVersion = false;
         GameData.currentLevel = 1;
     }
 
@@ -147,7 +147,7 @@ public class GameTests {
         PlayerPrefs.SetInt("Level1", 3);
         Finish(15);
         Assert.Equal(3, PlayerPrefs.GetInt("Level1", -1));
-        GameData.isDebugVersioin = true;
+        GameData.isDebugVersion = true;
         Finish(15);
         Assert.Equal(1, PlayerPrefs.GetInt("DebugLevel1", -1));
         Assert.Equal(3, PlayerPrefs.GetInt("Level1", -1));
@@ -206,7 +206,7 @@ public class GameTests {
         Assert.Null(GameObject.Find("LoadingWidget"));
         Assert.Equal("", ChooseLevelControl.GetInstance().levelText.text);
 
-        GameData.isDebugVersioin = true;
+        GameData.isDebugVersion = true;
         PlayerPrefs.SetInt("DebugLevel3", 3);
         Load("ChooseLevel");
         Assert.True(Button(2).button.enabled && Button(3).button.enabled);
