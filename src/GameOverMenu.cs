@@ -34,13 +34,13 @@ public class GameOverMenu : MonoBehaviour {
         // Handlers are added in OnEnable and removed in OnDisable, so toggling the object never
         // stacks duplicate subscriptions.
         backButton.OnClick += GameData.LoadStartSurface;
-        retryButton.OnClick += OnReSet;
+        retryButton.OnClick += OnReset;
         chooseButton.OnClick += GameData.LoadChooseLevel;
 
     }
     void OnDisable() {
         backButton.OnClick -= GameData.LoadStartSurface;
-        retryButton.OnClick -= OnReSet;
+        retryButton.OnClick -= OnReset;
         chooseButton.OnClick -= GameData.LoadChooseLevel;
 
     }
@@ -69,7 +69,7 @@ public class GameOverMenu : MonoBehaviour {
         menubg.transform.localScale = tempPosition;
         menuChange.volume = GameData.soundValue;
     }
-    private void OnReSet() {
+    private void OnReset() {
         GameData.InstantiateLoading(new Vector3(-12.13993f,-27.93769f, - 4));
         StartCoroutine(GameData.WaitAndLoadLevel(3f));
     }

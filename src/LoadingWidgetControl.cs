@@ -16,11 +16,11 @@ public class LoadingWidgetControl : MonoBehaviour {
 	void Start () {
         Destroy(GameObject.Find("housead"));
         Destroy(GameObject.Find("moregames"));
-        StartCoroutine(loadnoww());
+        StartCoroutine(LoadNow());
         animation1.GetComponent<tk2dSpriteAnimator>().Play("Dot");
         positionVector = car.gameObject.transform.localPosition;
         if (loadingOperation != null) {
-            // loadingOperation is still null here because loadnoww waits first, so this branch
+            // loadingOperation is still null here because LoadNow waits first, so this branch
             // runs only if the field was assigned from outside before Start.
             positionVector.x = limitVector.x + (limitVector.y - limitVector.x) * loadingOperation.progress;
             car.gameObject.transform.localPosition = positionVector;
@@ -31,7 +31,7 @@ public class LoadingWidgetControl : MonoBehaviour {
     {
         AdsHandler.Instance.LoadAd();
     }
-    IEnumerator loadnoww ()
+    IEnumerator LoadNow ()
     {
         // The 1.5 s wait keeps the loading screen on show before the scene load begins.
         yield return new WaitForSeconds(1.5f);
