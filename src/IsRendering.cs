@@ -21,7 +21,6 @@ public class IsRendering : MonoBehaviour {
                     // object.
                     inCameraView = true;
                     GameMain.GetInstance().OnShowTip(tipName);
-                    IsRendering temp = GetComponent<IsRendering>();
                 }
             }
             else {

@@ -17,7 +17,7 @@ public class LoadingWidgetControl : MonoBehaviour {
         Destroy(GameObject.Find("housead"));
         Destroy(GameObject.Find("moregames"));
         StartCoroutine(LoadNow());
-        animation1.GetComponent<tk2dSpriteAnimator>().Play("Dot");
+        animation1.Play("Dot");
         positionVector = car.gameObject.transform.localPosition;
         if (loadingOperation != null) {
             // loadingOperation is still null here because LoadNow waits first, so this branch
