@@ -7,8 +7,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The jobs of shared/JOBS.md, played through the scripts on the example's scenes, a frame being
-/// 1/30 s; then the rules they rest on.
+/// What a player does, played through the scripts on the example's scenes, a frame being 1/30 s;
+/// then the rules it rests on.
 /// </summary>
 public class GameTests {
     public GameTests() {
